@@ -103,7 +103,7 @@ namespace MvcApplication4.Controllers
         {
             if (ModelState.IsValid)
             {
-                db.Entry(h).State = System.Data.EntityState.Modified;
+                db.Entry(h).State = System.Data.Entity.EntityState.Modified;
                 db.SaveChanges();
                 return RedirectToAction("Index");
             }

@@ -129,7 +129,7 @@ namespace MvcApplication4.Controllers
         {
             if (ModelState.IsValid)
             {
-                db.Entry(user).State = System.Data.EntityState.Modified;
+                db.Entry(user).State = System.Data.Entity.EntityState.Modified;
                 db.SaveChanges();
                 return RedirectToAction("Index");
             }

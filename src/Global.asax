@@ -1,0 +1,1 @@
+<%@ Application Inherits="MvcApplication4.MvcApplication" Language="C#" %>
