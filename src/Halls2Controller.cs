@@ -21,7 +21,7 @@ namespace MvcApplication4.Controllers
             if (@Session["un"] != null)
             {
                 id = (int)Session["id"];
-                h = db.Halls.Where(x => x.UserId == id).FirstOrDefault();
+                h = db.Halls.Where(x => x.UserId == id).FirstOrDefault() ?? h;
                
             }
 
@@ -64,11 +64,15 @@ namespace MvcApplication4.Controllers
             if (ModelState.IsValid)
             {
                 int id = 0;
-                Hall hall = new Hall();
+                Hall hall = null;
                 if (@Session["un"] != null)
                 {
                     id = (int)Session["id"];
                     hall = db.Halls.Where(x => x.UserId == id).FirstOrDefault();
+                }
+                if (hall == null)
+                {
+                    return HttpNotFound();
                 }
                 h.Mid = hall.Id;
                 db.h.Add(h);
@@ -86,7 +90,7 @@ namespace MvcApplication4.Controllers
         public ActionResult Edit(int id = 0)
         {
             h h = db.h.Find(id);
-            if (h == null)
+            if (h == null || !Owns(h.Mid))
             {
                 return HttpNotFound();
             }
@@ -101,6 +105,10 @@ namespace MvcApplication4.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Edit(h h)
         {
+            if (!Owns(h.Mid) || !Owns(db.h.Where(x => x.Id == h.Id).Select(x => x.Mid).FirstOrDefault()))
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 db.Entry(h).State = System.Data.Entity.EntityState.Modified;
@@ -117,7 +125,7 @@ namespace MvcApplication4.Controllers
         public ActionResult Delete(int id = 0)
         {
             h h = db.h.Find(id);
-            if (h == null)
+            if (h == null || !Owns(h.Mid))
             {
                 return HttpNotFound();
             }
@@ -132,9 +140,20 @@ namespace MvcApplication4.Controllers
         public ActionResult DeleteConfirmed(int id)
         {
             h h = db.h.Find(id);
+            if (h == null || !Owns(h.Mid))
+            {
+                return HttpNotFound();
+            }
             db.h.Remove(h);
             db.SaveChanges();
             return RedirectToAction("Index");
+        }
+
+        // True when the hall exists and belongs to the user who is logged in.
+        bool Owns(int mid)
+        {
+            Hall hall = db.Halls.Find(mid);
+            return hall != null && hall.UserId.Equals(Session["id"]);
         }
 
         protected override void Dispose(bool disposing)

@@ -26,12 +26,17 @@ namespace MvcApplication4.Controllers
         }
 
         [HttpPost]               
+        [ValidateAntiForgeryToken]
         public ActionResult Save()        
         {                            
+            if (Session["un"] == null)
+            {
+                return RedirectToAction("Index");
+            }
             for (int i = 0; i < Request.Files.Count; i++)
             {                                
                 var file = Request.Files[i];                
-                file.SaveAs(Server.MapPath("~/Files/") + Path.GetFileName(file.FileName));
+                file.SaveAs(Server.MapPath("~/Files/") + Session["id"] + "_" + Path.GetFileName(file.FileName));
                               }                                                     
             return View();        
         }        

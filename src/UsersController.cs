@@ -17,7 +17,7 @@ namespace MvcApplication4.Controllers
         }
         public ActionResult login()
         {
-            Database1Entities2 se = new Database1Entities2();
+            Database1Entities2 se = db;
             List<User> li=new List<User>();
             string un = Request["Name"]; string pass = Request["Password"];
             User u = new User();
@@ -113,7 +113,7 @@ namespace MvcApplication4.Controllers
         public ActionResult Edit(int id = 0)
         {
             User user = db.Users.Find(id);
-            if (user == null)
+            if (user == null || !id.Equals(Session["id"]))
             {
                 return HttpNotFound();
             }
@@ -127,6 +127,10 @@ namespace MvcApplication4.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult Edit(User user)
         {
+            if (!user.Id.Equals(Session["id"]))
+            {
+                return HttpNotFound();
+            }
             if (ModelState.IsValid)
             {
                 db.Entry(user).State = System.Data.Entity.EntityState.Modified;
@@ -142,7 +146,7 @@ namespace MvcApplication4.Controllers
         public ActionResult Delete(int id = 0)
         {
             User user = db.Users.Find(id);
-            if (user == null)
+            if (user == null || !id.Equals(Session["id"]))
             {
                 return HttpNotFound();
             }
@@ -157,6 +161,10 @@ namespace MvcApplication4.Controllers
         public ActionResult DeleteConfirmed(int id)
         {
             User user = db.Users.Find(id);
+            if (user == null || !id.Equals(Session["id"]))
+            {
+                return HttpNotFound();
+            }
             db.Users.Remove(user);
             db.SaveChanges();
             return RedirectToAction("Index");
@@ -185,8 +193,8 @@ namespace MvcApplication4.Controllers
                 List<User> li = new List<User>();
                 string a1 = Request["age1"];
                 string a2 = Request["age2"];
-                int xx=int.Parse(a1);
-                int yy=int.Parse(a2);
+                int xx, yy;
+                int.TryParse(a1, out xx); int.TryParse(a2, out yy);
                 l = db.Users.Where(x => x.age>=xx&&x.age<=yy).ToList();
 
             }
@@ -195,8 +203,8 @@ namespace MvcApplication4.Controllers
                 List<User> li = new List<User>();
                 string a1 = Request["in1"];
                 string a2 = Request["in2"];
-                int xx = int.Parse(a1);
-                int yy = int.Parse(a2);
+                int xx, yy;
+                int.TryParse(a1, out xx); int.TryParse(a2, out yy);
                 l = db.Users.Where(x => x.income >= xx &&x.income<=yy).ToList();
 
             }

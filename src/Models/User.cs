@@ -7,6 +7,7 @@ namespace MvcApplication4.Models
         [ScaffoldColumn(false)]
         public int Id { get; set; }
         public string Name { get; set; }
+        [DataType(DataType.Password)]
         public string Password { get; set; }
         public string cast { get; set; }
         public string qualification { get; set; }
