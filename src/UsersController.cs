@@ -17,12 +17,11 @@ namespace MvcApplication4.Controllers
         }
         public ActionResult login()
         {
-            Database1Entities2 se = db;
             List<User> li=new List<User>();
             string un = Request["Name"]; string pass = Request["Password"];
             User u = new User();
-            u = se.Users.Where( x => (x.Name.Equals(un) && x.Password.Equals(pass))).FirstOrDefault();
-            li = se.Users.Where(x => (x.Name.Equals(un) && x.Password.Equals(pass))).ToList();
+            u = db.Users.Where( x => (x.Name.Equals(un) && x.Password.Equals(pass))).FirstOrDefault();
+            li = db.Users.Where(x => (x.Name.Equals(un) && x.Password.Equals(pass))).ToList();
             if(li.Count>0)
             {
 
