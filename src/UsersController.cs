@@ -175,21 +175,18 @@ namespace MvcApplication4.Controllers
 
             if (searchby == "cst")
             {
-                List<User> li = new List<User>();
                 string s = Request["cast"];
                 l = db.Users.Where(x => x.cast.Equals(s)).ToList();
                
             }
             if (searchby == "q")
             {
-                List<User> li = new List<User>();
                 string s = Request["qualification"];
                 l = db.Users.Where(x => x.qualification.Equals(s)).ToList();
 
             }
             if (searchby == "age")
             {
-                List<User> li = new List<User>();
                 string a1 = Request["age1"];
                 string a2 = Request["age2"];
                 int xx, yy;
@@ -199,7 +196,6 @@ namespace MvcApplication4.Controllers
             }
             if (searchby == "income")
             {
-                List<User> li = new List<User>();
                 string a1 = Request["in1"];
                 string a2 = Request["in2"];
                 int xx, yy;
