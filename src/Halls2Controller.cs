@@ -26,8 +26,7 @@ namespace MvcApplication4.Controllers
             }
 
 
-            List<h> lh= new List<h>();
-            lh = h.h.ToList();
+            List<h> lh = h.h.ToList();
              return View(lh);
         }
 

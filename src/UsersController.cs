@@ -17,11 +17,9 @@ namespace MvcApplication4.Controllers
         }
         public ActionResult login()
         {
-            List<User> li=new List<User>();
             string un = Request["Name"]; string pass = Request["Password"];
-            User u = new User();
-            u = db.Users.Where( x => (x.Name.Equals(un) && x.Password.Equals(pass))).FirstOrDefault();
-            li = db.Users.Where(x => (x.Name.Equals(un) && x.Password.Equals(pass))).ToList();
+            User u = db.Users.Where( x => (x.Name.Equals(un) && x.Password.Equals(pass))).FirstOrDefault();
+            List<User> li = db.Users.Where(x => (x.Name.Equals(un) && x.Password.Equals(pass))).ToList();
             if(li.Count>0)
             {
 
