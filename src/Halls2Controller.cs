@@ -18,7 +18,7 @@ namespace MvcApplication4.Controllers
         {
             int id = 0;
             Hall h = new Hall();
-            if (@Session["un"] != null)
+            if (Session["un"] != null)
             {
                 id = (int)Session["id"];
                 h = db.Halls.Where(x => x.UserId == id).FirstOrDefault() ?? h;
@@ -64,7 +64,7 @@ namespace MvcApplication4.Controllers
             {
                 int id = 0;
                 Hall hall = null;
-                if (@Session["un"] != null)
+                if (Session["un"] != null)
                 {
                     id = (int)Session["id"];
                     hall = db.Halls.Where(x => x.UserId == id).FirstOrDefault();
